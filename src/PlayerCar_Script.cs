@@ -229,6 +229,7 @@ public class PlayerCar_Script : MonoBehaviour{
 		}
 		
 		mCrashAudioClip = (Resources.Load("crash") as AudioClip);
+		StartCoroutine(WaitAndPrint(2.0f));
 		if (! MainMenu.Is_sound_mute){
 		}//end of sound
 	}
@@ -264,8 +265,8 @@ public class PlayerCar_Script : MonoBehaviour{
 	
 	// Update is called once per frame
 	public virtual  void  Update (){
-		// Without this guard, progress would be incremented and an ad requested on every frame the
-		// car stays in the area.
+		// Without this guard, progress would be incremented on every frame the car stays in the
+		// area. The completed dialog requests its own ad.
 		if(!IS_Level_Completed){
 			checkCarParkAtPosition();	
 		}
@@ -363,9 +364,6 @@ public class PlayerCar_Script : MonoBehaviour{
 			UpdatetHightestLevelAchived();
 
 			IS_Level_Completed = true;
-			
-			//Show ad after complete
-			AdsManager.ShowAdmobInterstitial();
 		}
 	}
 	
