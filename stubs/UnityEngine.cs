@@ -190,11 +190,13 @@ namespace UnityEngine {
 		public const float Deg2Rad = (float)(Math.PI / 180), Rad2Deg = (float)(180 / Math.PI);
 		public static float Abs ( float f ){ return Math.Abs(f); }
 		public static float Floor ( float f ){ return (float)Math.Floor(f); }
-		public static int RoundToInt ( float f ){ return (int)Math.Round(f, MidpointRounding.ToEven); }
+		public static int RoundToInt ( float f ){ return (int)Math.Round(f); }
 		public static float Atan2 ( float y, float x ){ return (float)Math.Atan2(y, x); }
 		public static float Clamp ( float value, float min, float max ){ return Math.Clamp(value, min, max); }
-		public static float Repeat ( float t, float length ){ return t - (float)Math.Floor(t / length) * length; }
-		public static float DeltaAngle ( float current, float target ){ return Repeat(target - current + 180, 360) - 180; }
+		public static float DeltaAngle ( float current, float target ){
+			float turn = target - current + 180;
+			return turn - (float)Math.Floor(turn / 360) * 360 - 180;
+		}
 		public static float MoveTowards ( float current, float target, float maxDelta ){
 			return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
 		}
