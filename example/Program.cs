@@ -37,6 +37,13 @@ public static class Program {
 		return child;
 	}
 
+	// The car enters a trigger with this tag, as physics would report it.
+	public static void Trigger ( PlayerCar_Script car, string tag ){
+		GameObject trigger = new GameObject(tag);
+		trigger.tag = tag;
+		Host.SendMessage(car.gameObject, "OnTriggerEnter", trigger.AddComponent<Collider>());
+	}
+
 	// Builds the game level asked for in the last frame; false when another scene is asked for.
 	static bool LoadRequested (){
 		object asked = Application.requested;
@@ -70,11 +77,7 @@ public static class Program {
 				case "key": Input.keysDown.Add(Enum.Parse<KeyCode>(word[1])); break;
 				case "rpm": car.FrontLeftWheel.rpm = car.FrontRightWheel.rpm = float.Parse(word[1]); break;
 				case "move": car.transform.position = new Vector3(float.Parse(word[1]), car.transform.position.y, float.Parse(word[2])); break;
-				case "trigger":
-					GameObject trigger = new GameObject(word[1]);
-					trigger.tag = word[1];
-					Host.SendMessage(car.gameObject, "OnTriggerEnter", trigger.AddComponent<Collider>());
-					break;
+				case "trigger": Trigger(car, word[1]); break;
 				case "frames":
 					for (int n = int.Parse(word[1]); n > 0; n--){
 						Input.touches = fingers.Values.ToArray();

@@ -19,7 +19,7 @@ public class TouchTracker {
 	}
 	
 	// The touch has its origin bottom-left, the car's rects have theirs top-left.
-	private Vector2 GuiPoint ( Touch touch ){
+	public static Vector2 GuiPoint ( Touch touch ){
 		return new Vector2(touch.position.x, Screen.height - touch.position.y);
 	}
 	

@@ -22,7 +22,7 @@ public class tuchsteering : MonoBehaviour{
 	public virtual  void  Update (){
 		bool held = false;
 		foreach (Touch touch in Input.touches){
-			Vector2 point = new Vector2(touch.position.x, Screen.height - touch.position.y);
+			Vector2 point = TouchTracker.GuiPoint(touch);
 			if (touch.phase == TouchPhase.Began && wheelRect.Contains(point)){
 				steeringFinger = touch.fingerId;
 				car.wheelTempAngle = AngleOf(point);

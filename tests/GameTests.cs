@@ -47,9 +47,7 @@ public class GameTests {
 	}
 
 	void Trigger ( string tag ){
-		GameObject trigger = new GameObject(tag);
-		trigger.tag = tag;
-		Host.SendMessage(car.gameObject, "OnTriggerEnter", trigger.AddComponent<Collider>());
+		Program.Trigger(car, tag);
 	}
 
 	static StringWriter Capture (){
