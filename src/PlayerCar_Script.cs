@@ -133,8 +133,8 @@ public class PlayerCar_Script : MonoBehaviour{
 		
 		CurrentView = CameraViews.Normal;
 		
-		CameraStyle.normal.background = Resources.Load<Texture2D>("camera-hover");
-		CameraStyle.hover.background = Resources.Load<Texture2D>("camera-normal");
+		CameraStyle.normal.background = Resources.Load<Texture2D>("camera-normal");
+		CameraStyle.hover.background = Resources.Load<Texture2D>("camera-hover");
 		
 		PauseDialogTexture = Resources.Load<Texture2D>("paused_dialougbox");
 		TimerBG = Resources.Load<Texture2D>("Timer_Background");
@@ -328,20 +328,21 @@ public class PlayerCar_Script : MonoBehaviour{
 		}
 			
 		
-		// escape key check
-		if ( Input.GetKeyDown(KeyCode.Escape) ) {
-			IS_Level_Completed = false;
+		// escape key check. It is ignored on the completed dialog, where the car still stands in
+		// the park area and would complete the level again. Closing a dialog lets time run again.
+		if ( Input.GetKeyDown(KeyCode.Escape) && !IS_Level_Completed ) {
 			IsCrashed = false;
 			IsPaused = !IsPaused;
+			Time.timeScale = 1.0f;
 		}
 	}
 	
 	public virtual  void  UpdatetHightestLevelAchived (){
 		highest_level_achieved =	PlayerPrefs.GetInt("HighestLevelAchieved");
 			
-		// The stored level is capped at 6. A missing key reads as 0, so the first completion
-		// stores 1.
-		if(highest_level_achieved < 6){
+		// The stored level is capped at 6, and only a level past it raises it. A missing key reads
+		// as 0, so the first completion stores 1.
+		if(highest_level_achieved < 6 && highest_level_achieved < mCurrentLevel){
 			PlayerPrefs.SetInt("HighestLevelAchieved", highest_level_achieved+1);
 		}
 		
@@ -441,9 +442,9 @@ public class PlayerCar_Script : MonoBehaviour{
 			
 			
 			if (ForwardButtonPressed)
-				GUI.DrawTexture(btnForwardRect, ForwardButtonNormalText);
-			else
 				GUI.DrawTexture(btnForwardRect, ForwardButtonActiveText);
+			else
+				GUI.DrawTexture(btnForwardRect, ForwardButtonNormalText);
 			
 			if (isParkingGear) 
 				GUI.DrawTexture (tglbtnParkingRect, ParkingToggleBtn);	

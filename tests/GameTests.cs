@@ -84,10 +84,10 @@ public class GameTests {
 		Frames(2, Finger(0, 1203, 576, TouchPhase.Moved));
 		Assert.False(car.BackwardButtonPressed);
 		Assert.Equal(100 / 4.31f, car.FrontLeftWheel.motorTorque, 3);
-		Assert.True(Shown("texture race-off"));
+		Assert.True(Shown("texture race-on"));
 		Frames(2, Finger(0, 640, 200, TouchPhase.Moved));
 		Assert.Equal(0, car.FrontLeftWheel.motorTorque);
-		Assert.True(Shown("texture race-on"));
+		Assert.True(Shown("texture race-off"));
 
 		Frames(1);
 		Frames(5, Finger(1, 1210, 306, TouchPhase.Began));
@@ -178,12 +178,20 @@ public class GameTests {
 		Frames(1);
 		Assert.True(Shown("texture level_completed_dialougbox"));
 		Assert.Equal(1, PlayerPrefs.GetInt("HighestLevelAchieved"));
+		Input.keysDown.Add(KeyCode.Escape);
+		Frames(3);
+		Assert.True(Shown("texture level_completed_dialougbox"));
+		Assert.Equal(1, PlayerPrefs.GetInt("HighestLevelAchieved"));
+		Assert.Equal(2, AdsManager.interstitialsShown);
 
-		PlayerPrefs.SetInt("HighestLevelAchieved", 6);
-		car = Program.Build();
-		car.transform.position = new Vector3(0, 0, 30);
-		Frames(1);
-		Assert.Equal(6, PlayerPrefs.GetInt("HighestLevelAchieved"));
+		// A replayed level leaves the highest as it is, and the highest stays at 6.
+		foreach (int[] c in new int[][] { new int[] { 3, 2 }, new int[] { 6, 7 } }){
+			PlayerPrefs.SetInt("HighestLevelAchieved", c[0]);
+			car = Program.Build(c[1]);
+			car.transform.position = new Vector3(0, 0, 30);
+			Frames(1);
+			Assert.Equal(c[0], PlayerPrefs.GetInt("HighestLevelAchieved"));
+		}
 	}
 
 	[Fact]
@@ -200,6 +208,13 @@ public class GameTests {
 		Input.keysDown.Add(KeyCode.Escape);
 		Frames(1);
 		Assert.True(Shown("texture paused_dialougbox"));
+		frozen = Time.time;
+		Input.keysDown.Add(KeyCode.Escape);
+		Frames(2);
+		Assert.True(Time.time > frozen);
+		Assert.False(Shown("texture paused_dialougbox"));
+		Input.keysDown.Add(KeyCode.Escape);
+		Frames(1);
 		Tap(640, 430);
 		Assert.Equal("level1", Application.requested);
 		Tap(1190, 107);
