@@ -148,8 +148,8 @@ public class PlayerCar_Script : MonoBehaviour{
 		ForwardButtonNormalText = Resources.Load<Texture2D>("race-off");
 		ForwardButtonActiveText = Resources.Load<Texture2D>("race-on");
 		
-		ParkingToggleBtn = Resources.Load("parking") as Texture2D;
-		ReverseToggleBtn = Resources.Load("reverse") as Texture2D;
+		ParkingToggleBtn = Resources.Load<Texture2D>("parking");
+		ReverseToggleBtn = Resources.Load<Texture2D>("reverse");
 		
 		PauseStyle.normal.background = Resources.Load<Texture2D>("pause-btn-normal");
 		PauseStyle.hover.background = Resources.Load<Texture2D>("pause-btn-hover");
@@ -207,7 +207,7 @@ public class PlayerCar_Script : MonoBehaviour{
 		
 		// The scene must contain an object named "parkarea", or this line throws a
 		// NullReferenceException.
-		mParkArea = GameObject.Find("parkarea").gameObject; 
+		mParkArea = GameObject.Find("parkarea");
 		
 		// The centre of mass is in local space. This vehicle gets the same -0.5 height as the
 		// default branch, and only DosserTruck is lowered further.
@@ -228,7 +228,7 @@ public class PlayerCar_Script : MonoBehaviour{
 			this.rigidbody.centerOfMass = cMass;
 		}
 		
-		mCrashAudioClip = (Resources.Load("crash") as AudioClip);
+		mCrashAudioClip = Resources.Load<AudioClip>("crash");
 		StartCoroutine(WaitAndPrint(2.0f));
 		if (! MainMenu.Is_sound_mute){
 		}//end of sound
@@ -404,7 +404,7 @@ public class PlayerCar_Script : MonoBehaviour{
 		// OnGUI can run several times per frame, so each ad flag limits the interstitial to one
 		// per dialog appearance. The dialog buttons set the flag back to true.
 		if (IsCrashed || IsPaused || IS_Level_Completed){
-			(GetComponent(typeof(tuchsteering)) as tuchsteering).enabled = false;
+			GetComponent<tuchsteering>().enabled = false;
 			
 			// Pause wins over crash. The completed dialog is drawn on its own check, so it can
 			// appear on top of either.
@@ -433,7 +433,7 @@ public class PlayerCar_Script : MonoBehaviour{
 			}
 		}else {
 			
-			(GetComponent(typeof(tuchsteering)) as tuchsteering).enabled = true;
+			GetComponent<tuchsteering>().enabled = true;
 			ParkTimer();
 			
 			
@@ -574,7 +574,7 @@ public class PlayerCar_Script : MonoBehaviour{
 			// Returning to the normal view only re-enables SmoothFollow, which moves the camera
 			// back behind the car.
 			CurrentView = CameraViews.Normal;
-			(transform.FindChild("Main Camera").GetComponent(typeof(SmoothFollow)) as SmoothFollow).enabled = true;
+			transform.FindChild("Main Camera").GetComponent<SmoothFollow>().enabled = true;
 		}
 	}
 	public IEnumerator  showtext (){
@@ -667,7 +667,7 @@ public class PlayerCar_Script : MonoBehaviour{
 	
 	public virtual  TouchTracker  BeginTracking ( Touch touch   ){
 		// Each tracker is given this car's PlayerCar_Script so it can drive the car's inputs.
-		TouchTracker tracker = new TouchTracker(touch, (this.transform.GetComponent(typeof(PlayerCar_Script)) as PlayerCar_Script));
+		TouchTracker tracker = new TouchTracker(touch, this);
 		
 		trackers.Add(tracker);
 		trackerLookup[touch.fingerId] = tracker;

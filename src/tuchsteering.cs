@@ -8,7 +8,7 @@ public class tuchsteering : MonoBehaviour{
 	private int steeringFinger = -1;
 	
 	public virtual  void  Start (){
-		car = GetComponent(typeof(PlayerCar_Script)) as PlayerCar_Script;
+		car = GetComponent<PlayerCar_Script>();
 		// Lower left, square from the width as the brake button is.
 		wheelRect = new Rect(Screen.width*0.03F, Screen.height*0.97F - Screen.width*0.2F, Screen.width*0.2F, Screen.width*0.2F);
 		car.wheelCenter = wheelRect.center;

@@ -24,7 +24,6 @@ namespace UnityEngine {
 			Host.scene.Add(this);
 			transform = AddComponent<Transform>();
 		}
-		public GameObject gameObject { get { return this; } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
@@ -42,11 +41,8 @@ namespace UnityEngine {
 			components.Add(component);
 			return component;
 		}
-		public Component GetComponent ( Type type ){
-			return components.Find(type.IsInstanceOfType);
-		}
 		public T GetComponent<T> () where T : Component {
-			return GetComponent(typeof(T)) as T;
+			return components.Find(component => component is T) as T;
 		}
 	}
 
@@ -56,7 +52,6 @@ namespace UnityEngine {
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public AudioSource audio { get { return gameObject.audio; } }
 		public string tag { get { return gameObject.tag; } }
-		public Component GetComponent ( Type type ){ return gameObject.GetComponent(type); }
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T>(); }
 	}
 
@@ -233,13 +228,12 @@ namespace UnityEngine {
 	}
 
 	public static class Resources {
-		public static Object Load ( string name ){
+		public static T Load<T> ( string name ) where T : Object {
 			string path = Path.Combine(AppContext.BaseDirectory, "Resources", name);
-			if (File.Exists(path + ".png")) return new Texture2D { name = name };
-			if (File.Exists(path + ".wav")) return new AudioClip { name = name };
+			if (File.Exists(path + ".png")) return new Texture2D { name = name } as T;
+			if (File.Exists(path + ".wav")) return new AudioClip { name = name } as T;
 			return null;
 		}
-		public static T Load<T> ( string name ) where T : Object { return Load(name) as T; }
 	}
 
 	public static class Application {
