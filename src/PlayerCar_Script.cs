@@ -294,8 +294,6 @@ public class PlayerCar_Script : MonoBehaviour{
 		FrontRightWheel.steerAngle = 10* xAxis;
 		
 		// touches
-		int n = Input.touchCount;
-		
 		// Each frame every tracker is cleaned first, and only fingers still reported in
 		// Input.touches mark theirs dirty again. Any tracker left non-dirty belongs to a lifted
 		// finger and is ended below.
@@ -309,7 +307,7 @@ public class PlayerCar_Script : MonoBehaviour{
 			if ( t != null )
 				t.Update(touch);
 			else
-				t = BeginTracking(touch);
+				BeginTracking(touch);
 		}
 		
 		// Collect all non-dirty tracks, and end them
@@ -380,15 +378,15 @@ public class PlayerCar_Script : MonoBehaviour{
 		// Time.time stops advancing while Time.timeScale is 0, so the countdown freezes while a
 		// dialog is shown. For example, 65 seconds left shows as 1:05.
 		timeLeft = (int)(timer - Time.time);
-		minutes = (int)Mathf.Floor(timeLeft/60);
-		seconds = Mathf.RoundToInt(timeLeft%60);
+		minutes = timeLeft/60;
+		seconds = timeLeft%60;
 		
 		GUI.DrawTexture (TimerBGRect, TimerBG);
 		
 		if(seconds < 10){
-			GUI.Box (new Rect(w*0.01f, h*0.105f, w*0.14F, h*0.1F), ((minutes+":")+("0")) + Mathf.RoundToInt(seconds).ToString(), mParkTimerStyle);
+			GUI.Box (new Rect(w*0.01f, h*0.105f, w*0.14F, h*0.1F), minutes + ":0" + seconds, mParkTimerStyle);
 		}else{
-			GUI.Box (new Rect(w*0.01f, h*0.105f, w*0.14f, h*0.1f), (minutes+":")+(seconds), mParkTimerStyle);
+			GUI.Box (new Rect(w*0.01f, h*0.105f, w*0.14f, h*0.1f), minutes + ":" + seconds, mParkTimerStyle);
 		}
 		// A negative timeLeft also ends the level here. For example, -1 gives minutes 0 and
 		// seconds -1.

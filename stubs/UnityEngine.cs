@@ -184,8 +184,6 @@ namespace UnityEngine {
 	public static class Mathf {
 		public const float Deg2Rad = (float)(Math.PI / 180), Rad2Deg = (float)(180 / Math.PI);
 		public static float Abs ( float f ){ return Math.Abs(f); }
-		public static float Floor ( float f ){ return (float)Math.Floor(f); }
-		public static int RoundToInt ( float f ){ return (int)Math.Round(f); }
 		public static float Atan2 ( float y, float x ){ return (float)Math.Atan2(y, x); }
 		public static float Clamp ( float value, float min, float max ){ return Math.Clamp(value, min, max); }
 		public static float DeltaAngle ( float current, float target ){
@@ -212,7 +210,6 @@ namespace UnityEngine {
 	public static class Input {
 		public static Touch[] touches = new Touch[0];
 		public static List<KeyCode> keysDown = new List<KeyCode>();
-		public static int touchCount { get { return touches.Length; } }
 		public static bool GetKeyDown ( KeyCode key ){ return keysDown.Contains(key); }
 	}
 
