@@ -211,12 +211,12 @@ public class PlayerCar_Script : MonoBehaviour{
 		
 		// The centre of mass is in local space. This vehicle gets the same -0.5 height as the
 		// default branch, and only DosserTruck is lowered further.
-		if(this.transform.gameObject.name.Equals("Model_Misc_Bulldozer")){
+		if(gameObject.name.Equals("Model_Misc_Bulldozer")){
 			float yCenter = -.5f;
 			Vector3 cMass = this.rigidbody.centerOfMass;
 			cMass.y = yCenter;
 			this.rigidbody.centerOfMass = cMass;
-		}else if(this.transform.gameObject.name.Equals("DosserTruck")){
+		}else if(gameObject.name.Equals("DosserTruck")){
 			float yCenter = -3.5f;
 			Vector3 cMass = this.rigidbody.centerOfMass;
 			cMass.y = yCenter;
