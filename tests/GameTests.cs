@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job of the car, through the example's scene run by the engine stand-in's frames.
+// What the car does, through the example's scene run by the engine stand-in's frames.
 // Screen points are given as the GUI has them (origin top-left) on the example's 1280x720 screen.
 public class GameTests {
 	PlayerCar_Script car;
